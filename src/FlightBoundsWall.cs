@@ -4,10 +4,14 @@ public class FlightBoundsWall : MonoBehaviour {
 
 	public FlightBounds airplane;
 	/// <summary>
-	/// Static, so only the first wall hit in the process calls HitFlightBound; it is never reset,
-	/// not even when a scene reloads.
+	/// Static, so only the first wall hit in a flight calls HitFlightBound; Start resets it for
+	/// each new flight.
 	/// </summary>
 	private static bool doOnce = true;
+
+	void Start () {
+		doOnce = true;
+	}
 
 	void OnTriggerEnter(Collider col) {
 		if(doOnce && col.gameObject.layer == 9) {

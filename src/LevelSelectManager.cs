@@ -305,8 +305,8 @@ public class LevelSelectManager : MonoBehaviour
     {
         yield return new WaitForSeconds(0.310f);
         SetupUIParent.SetActive(false);
-        // This needs a MainMenuManager on the same GameObject, which handles fadeInMainTrigger.
-        GetComponent("MainMenuManager").SendMessage("fadeInMainTrigger");
+        // This needs a MainMenuManager on the same GameObject, which handles fadeInMain.
+        GetComponent("MainMenuManager").SendMessage("fadeInMain");
     }
     
         

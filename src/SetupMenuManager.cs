@@ -318,7 +318,7 @@ public class SetupMenuManager : MonoBehaviour
 		yield return new WaitForSeconds(0.31f);
 		SetupUIParent.SetActive(false);
 		// Looked up by name on this same object; the main menu script must share the GameObject.
-		GetComponent("MainMenuManager").SendMessage("fadeInMainTrigger");
+		GetComponent("MainMenuManager").SendMessage("fadeInMain");
 	}
 	
 	void onUnityTouched( UIButton sender ) {

@@ -362,7 +362,7 @@ public class StatsSelectManager : MonoBehaviour
 				yield return new WaitForSeconds(0.31f);
 				SetupUIParent.SetActive(false);
 				// The string lookup needs a MainMenuManager component on this same GameObject.
-				GetComponent("MainMenuManager").SendMessage("fadeInMainTrigger");
+				GetComponent("MainMenuManager").SendMessage("fadeInMain");
 		}		
 	
 		private void onMoreAppsTouched(UIButton sender)
