@@ -46,13 +46,6 @@ public class ControlsTests
 		return false;
 	}
 
-	// Calls the ad service's binding, found by what it does.
-	static void Ad(string call)
-	{
-		System.Type binding = typeof(Touch).Assembly.GetTypes().Single(t => t.GetMethod("isImpressionVisible") != null);
-		binding.GetMethod(call).Invoke(null, call == "onBackPressed" ? null : new object[] { "Default" });
-	}
-
 	static float Axis(string name) { return InputMobile.GetAxis(name); }
 
 	static void Inset(GameObject go, float at, float size)
@@ -113,11 +106,11 @@ public class ControlsTests
 		Engine.Frame();
 		Assert.Equal("3", Digit());
 		Assert.True(Until("2"));
-		Ad("cacheInterstitial");
-		Ad("showInterstitial");
+		Chartboost.CBBinding.cacheInterstitial("Default");
+		Chartboost.CBBinding.showInterstitial("Default");
 		Engine.Frame();
 		Assert.Empty(GUI.drawn);
-		Ad("onBackPressed");
+		Chartboost.CBBinding.onBackPressed();
 		Engine.Frame();
 		Assert.Equal("3", Digit());
 		// Touch controls count on with the device tilted hard, and draw no crosshair.

@@ -23,9 +23,11 @@ public class UIToolkit : MonoBehaviour
 		return sprites.LastOrDefault(s => s.image == image);
 	}
 
-	// Taps the newest enabled sprite showing that image; false when none takes the tap.
+	// Taps the newest enabled sprite showing that image; false when none takes the tap. Like its
+	// Update, a toolkit on an inactive object takes no touches.
 	public bool Tap(string image)
 	{
+		if (!gameObject.activeInHierarchy) return false;
 		UITouchableSprite s = sprites.OfType<UITouchableSprite>().LastOrDefault(b => b.image == image && !b.disabled);
 		if (s == null) return false;
 		s.Touched();
