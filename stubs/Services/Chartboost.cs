@@ -9,7 +9,6 @@ namespace Chartboost
 		static bool moreAppsCached, impressionVisible;
 		static readonly HashSet<string> interstitials = new HashSet<string>();
 		public static bool initialized { get; private set; }
-		public static bool paused { get; private set; }
 
 		public static void init(string appId, string appSignature) { initialized = true; }
 		public static void cacheMoreApps() { moreAppsCached = true; }
@@ -31,7 +30,7 @@ namespace Chartboost
 			impressionVisible = false;
 			return true;
 		}
-		public static void pause(bool pause) { paused = pause; }
+		public static void pause(bool pause) { }
 		public static void destroy()
 		{
 			initialized = impressionVisible = moreAppsCached = false;

@@ -127,14 +127,13 @@ public class UITouchableSprite : UISprite
 
 public class UIButton : UITouchableSprite
 {
-	public readonly string downImage;
 	public event Action<UIButton> onTouchUpInside;
 
-	protected UIButton(UIToolkit toolkit, string up, string down) : base(toolkit, up) { downImage = down; }
+	protected UIButton(UIToolkit toolkit, string up) : base(toolkit, up) { }
 
 	public static UIButton create(UIToolkit toolkit, string up, string down, int x, int y)
 	{
-		return new UIButton(toolkit, up, down);
+		return new UIButton(toolkit, up);
 	}
 
 	internal override void Touched()
@@ -147,13 +146,13 @@ public class UIButton : UITouchableSprite
 public class UIStateButton : UIButton
 {
 	readonly string[] ups;
-	public int state { get; private set; }
+	int state;
 
-	UIStateButton(UIToolkit toolkit, string[] ups, string[] downs) : base(toolkit, ups[0], downs[0]) { this.ups = ups; }
+	UIStateButton(UIToolkit toolkit, string[] ups) : base(toolkit, ups[0]) { this.ups = ups; }
 
 	public static UIStateButton create(UIToolkit toolkit, string[] ups, string[] downs, int x, int y)
 	{
-		return new UIStateButton(toolkit, ups, downs);
+		return new UIStateButton(toolkit, ups);
 	}
 
 	internal override void Touched()

@@ -59,7 +59,6 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public float volume = 1f;
-		public AudioClip clip;
 		public bool isPlaying { get; private set; }
 		public bool isPaused { get; private set; }
 		public int playCount { get; private set; }
