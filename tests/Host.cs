@@ -23,5 +23,7 @@ public static class Host
 		typeof(MainMenuManager).GetField("showAdOnStartUp", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		GameUIManager.pausedMode = GameUIManager.planeHasCrashed = GameUIManager.planeHasStoppedSafely = false;
 		GameUIManager.airplaneEnteredGameOverZone = false;
+		Wheel.ActivateGameEnd();
+		CollisionSystem747.ActivateGameEnd();
 	}
 }
