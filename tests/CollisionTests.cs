@@ -158,7 +158,6 @@ public class CollisionTests
 	public void AirlinerStopsSafelyAfter61SlowGroundedStepsUnlessHeldOffOrBounced()
 	{
 		Host.NewRun();
-		CollisionSystem747.ActivateGameEnd();   // a new run starts with the end allowed
 		CollisionSystem747 cs;
 		GameObject plane = Airliner(out cs);
 		Ground(plane, "OnCollisionEnter");
@@ -182,7 +181,6 @@ public class CollisionTests
 	public void FrontWheelScreechesOnceOnLandingAndStopsThePlaneSafely()
 	{
 		Host.NewRun();
-		Wheel.ActivateGameEnd();
 		GameObject plane = Levels.Flight();
 		Engine.Frame();
 		foreach (WheelCollider w in plane.GetComponentsInChildren<WheelCollider>()) w.isGrounded = true;
@@ -203,8 +201,6 @@ public class CollisionTests
 	public void WheelsGripBySpeedAndOnlyTheFrontWheelsSlowGroundedStepsCountTheStop()
 	{
 		Host.NewRun();
-		Wheel.ActivateGameEnd();
-		Physics.ignoredLayerPairs.Clear();   // the stand-in keeps it across runs
 		GameObject plane = Levels.Flight();
 		plane.GetComponent<AlignToStart>().enabled = false;
 		GameObject front = GameObject.Find("WheelFront"), rear = GameObject.Find("WheelRearLeft");
