@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;
@@ -16,13 +15,6 @@ public class FlightTests
 		return go.AddComponent<Collider>();
 	}
 
-	// Gives each GameObject field of the script a child of the plane named like the field.
-	static void Fill(Component script)
-	{
-		foreach (FieldInfo f in script.GetType().GetFields())
-			if (f.FieldType == typeof(GameObject)) f.SetValue(script, Levels.Make(f.Name, script.gameObject));
-	}
-
 	// The airliner's flight as its level builds it: crash system, out-of-bounds sequence, a wall.
 	static FlightBounds Jumbo(out FlightBoundsWall wall)
 	{
@@ -33,11 +25,11 @@ public class FlightTests
 		plane.layer = 9;
 		plane.AddComponent<Rigidbody>();
 		CollisionSystem747 crash = plane.AddComponent<CollisionSystem747>();
-		Fill(crash);
+		Rig.Fill(crash, plane);
 		crash.collisionAudio = plane.AddComponent<AudioSource>();
 		crash.groundAudio = plane.AddComponent<AudioSource>();
 		FlightBounds bounds = plane.AddComponent<FlightBounds>();
-		Fill(bounds);
+		Rig.Fill(bounds, plane);
 		bounds.collSys = crash;
 		wall = Levels.Make("FlightBoundsWall").AddComponent<FlightBoundsWall>();
 		wall.airplane = bounds;
