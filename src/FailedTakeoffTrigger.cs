@@ -17,11 +17,16 @@ public class FailedTakeoffTrigger : MonoBehaviour {
 	private bool doOnce = true;
 
 	/// <summary>
-	/// Ending on a stop is blocked from scene start until engine 1 has been destroyed.
+	/// Ending on a stop is blocked from scene start until engine 1 has been destroyed or the level ends.
 	/// </summary>
 	void Start () {
 		CollisionSystem747.PreventGameEnd ();
 		Wheel.PreventGameEnd ();
+	}
+
+	void OnDisable () {
+		CollisionSystem747.ActivateGameEnd ();
+		Wheel.ActivateGameEnd ();
 	}
 
 	void OnTriggerEnter(Collider col) {

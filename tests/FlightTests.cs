@@ -126,6 +126,29 @@ public class FlightTests
 	}
 
 	[Fact]
+	public void AFailedTakeoffCrashedBeforeItsTriggerLetsTheNextFlightStopSafely()
+	{
+		Host.NewRun();
+		Application.LoadLevelAsync("FailedTakeoff");
+		Engine.Frame();
+		FlightBoundsWall wall;
+		GameObject jumbo = Jumbo(out wall).gameObject;
+		Failure();
+		Engine.Run(1);
+		Collide(jumbo, 25);   // a hangar on the runway
+		Engine.Run(2);
+		Assert.Equal(1, PlayerPrefs.GetInt("TotalCrashes"));
+
+		Engine.levelBuilder = Levels.Build;
+		Application.LoadLevelAsync("BasicLanding");
+		Engine.Frame();
+		foreach (WheelCollider w in GameObject.FindGameObjectWithTag("Player").GetComponentsInChildren<WheelCollider>()) w.isGrounded = true;
+		Engine.Run(1.5f);
+		Assert.True(GameUIManager.planeHasStoppedSafely);
+		Assert.Equal(1, PlayerPrefs.GetInt("TotalLandings"));
+	}
+
+	[Fact]
 	public void FlightBoundsWallStartsTheCountdownToACrash()
 	{
 		Host.NewRun();
