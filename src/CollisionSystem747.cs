@@ -72,6 +72,8 @@ public class CollisionSystem747 : MonoBehaviour {
 						if (stoppedCheckCount > 60) {
 							GameUIManager.planeHasStoppedSafely = true;
 						}
+					} else {
+						stoppedCheckCount = 0;
 					}
 				}
 			} else {

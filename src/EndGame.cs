@@ -25,11 +25,11 @@ public class EndGame : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shares the enter timer, so an exit within 0.1 s of an enter is ignored and the flag stays
-	/// set.
+	/// Always clears the flag; it restarts the enter timer, so an enter right after it is left to
+	/// OnTriggerStay.
 	/// </summary>
 	void OnTriggerExit (Collider other) {
-		if (!GameUIManager.IsGameOnHold () && spamTimer < Time.time) {
+		if (!GameUIManager.IsGameOnHold ()) {
 			GameUIManager.airplaneEnteredGameOverZone = false;
 			spamTimer = Time.time + 0.1f;
 		}

@@ -21,6 +21,7 @@ public class Flaps : MonoBehaviour {
 	private bool setOnce = false;
 	private float currentFlapSettingR;
 	private float currentFlapSettingL;
+	private float switchedAt;
 
 	void Start () {
 	}
@@ -71,11 +72,12 @@ public class Flaps : MonoBehaviour {
 		currentTargetLeft.x = currentFlapSettingL;
 
 		// Move this sections flaps to orientation
-		flapRightModel.localRotation = Quaternion.Slerp(flapRightModel.localRotation, currentTargetRight, Time.time * 0.005f);
-		flapLeftModel.localRotation = Quaternion.Slerp(flapLeftModel.localRotation, currentTargetLeft, Time.time * 0.005f);
+		flapRightModel.localRotation = Quaternion.Slerp(flapRightModel.localRotation, currentTargetRight, (Time.time - switchedAt) * 0.005f);
+		flapLeftModel.localRotation = Quaternion.Slerp(flapLeftModel.localRotation, currentTargetLeft, (Time.time - switchedAt) * 0.005f);
 	}
 	
 	void FlapsSwitch () {
+		switchedAt = Time.time;
 		if (flapsAreOn) {
 			flapsAreOn = false;
 			// setOnce makes the next Update capture the target a single time rather than adding

@@ -534,6 +534,9 @@ public class MainMenuManager : MonoBehaviour
 	/// </summary>
 	public void fadeInSetup()
 	{
+		controlsButton.destroy();
+		musicButton.destroy();
+		soundButton.destroy();
 		setupStateButtons();
 		
 		if(!PreviewLabs.PlayerPrefs.GetBool("HideDefaultAd"))

@@ -210,6 +210,9 @@ public class SetupMenuManager : MonoBehaviour
 	
 	public void fadeInSetupTrigger() {
 		//New Key results from Main
+		controlsButton.destroy();
+		musicButton.destroy();
+		soundButton.destroy();
 		setupStateButtons();
 		SetupUIParent.SetActive(true);
 		

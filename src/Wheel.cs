@@ -54,7 +54,7 @@ private int stoppedCheckCount=0;
 									stoppedCheckCount++;
 									// The plane counts as stopped after more than 60 slow grounded
 									// physics steps, about 1.2 s at the default 0.02 s step. The
-									// counter resets only when the wheel leaves the ground.
+									// counter resets when the wheel leaves the ground or speeds up.
 									if (stoppedCheckCount > 60) {
 											GameUIManager.planeHasStoppedSafely = true;
 									}
@@ -62,6 +62,8 @@ private int stoppedCheckCount=0;
 					} else {
 							stoppedCheckCount = 0;		
 					}
+			} else {
+					stoppedCheckCount = 0;
 			}
 	}
 	}

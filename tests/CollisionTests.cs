@@ -164,6 +164,7 @@ public class CollisionTests
 		Rig.Steps(40);
 		Ground(plane, "OnCollisionExit");   // a bounce
 		Ground(plane, "OnCollisionEnter");
+		Rig.Steps(40);   // slow, then taxiing again
 		plane.rigidbody.velocity = Vector3.forward;   // 1 m/s is not slow
 		Rig.Steps(30);
 		plane.rigidbody.velocity = Vector3.zero;
@@ -224,6 +225,7 @@ public class CollisionTests
 		Rig.Steps(1);
 		Assert.False(front.GetComponent<Wheel>().screechAudio.isPlaying);
 		fc.isGrounded = true;
+		Rig.Steps(40);   // slow, then taxiing again
 		plane.rigidbody.velocity = Vector3.forward;   // 1 m/s is not slow
 		Rig.Steps(30);
 		plane.rigidbody.velocity = Vector3.zero;

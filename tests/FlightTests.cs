@@ -241,7 +241,7 @@ public class FlightTests
 		};
 		Engine.Run(1);
 		send("OnTriggerEnter", true);
-		send("OnTriggerExit", true);   // within 0.1 s of the enter
+		send("OnTriggerExit", false);   // within 0.1 s of the enter
 		Engine.Run(0.12f);
 		send("OnTriggerStay", true);
 		send("OnTriggerExit", false);

@@ -113,6 +113,10 @@ public class PartsTests
 		Engine.Run(10);
 		Assert.Equal(0, planes[0].flapRightModel.localRotation.x, 2);
 		Assert.Equal(0, planes[0].flapLeftModel.localRotation.x, 2);
+		Engine.Run(200);   // late in a session the flaps move at the same pace
+		planes[0].TriggerFlaps();
+		Engine.Frame();
+		Assert.True(planes[0].flapRightModel.localRotation.x < 0.1f);
 	}
 
 	[Fact]

@@ -100,6 +100,9 @@ public class UISprite
 		toolkit.sprites.Add(this);
 	}
 
+	// Takes the sprite off its toolkit.
+	public void destroy() { toolkit.sprites.Remove(this); }
+
 	public void positionFromTop(float top, float left) { position = "top " + top + ", " + left; }
 	public void positionFromTopLeft(float top, float left) { position = "top left " + top + ", " + left; }
 	public void positionFromTopRight(float top, float right) { position = "top right " + top + ", " + right; }
