@@ -154,6 +154,24 @@ public class CollisionTests
 		Assert.False(roll.isPlaying || CollisionSystem.Grounded());
 	}
 
+	// Slow steps, then taxiing, then 60 slow steps: no stop yet, none while a scripted sequence
+	// holds it off, and the stop on the next slow step once that ends.
+	static void TaxiThenStop(GameObject plane, System.Action prevent, System.Action activate)
+	{
+		Rig.Steps(40);   // slow, then taxiing again
+		plane.rigidbody.velocity = Vector3.forward;   // 1 m/s is not slow
+		Rig.Steps(30);
+		plane.rigidbody.velocity = Vector3.zero;
+		Rig.Steps(60);
+		Assert.False(GameUIManager.planeHasStoppedSafely);
+		prevent();
+		Rig.Steps(30);
+		Assert.False(GameUIManager.planeHasStoppedSafely);
+		activate();
+		Rig.Steps(1);
+		Assert.True(GameUIManager.planeHasStoppedSafely);
+	}
+
 	[Fact]
 	public void AirlinerStopsSafelyAfter61SlowGroundedStepsUnlessHeldOffOrBounced()
 	{
@@ -164,18 +182,7 @@ public class CollisionTests
 		Rig.Steps(40);
 		Ground(plane, "OnCollisionExit");   // a bounce
 		Ground(plane, "OnCollisionEnter");
-		Rig.Steps(40);   // slow, then taxiing again
-		plane.rigidbody.velocity = Vector3.forward;   // 1 m/s is not slow
-		Rig.Steps(30);
-		plane.rigidbody.velocity = Vector3.zero;
-		Rig.Steps(60);
-		Assert.False(GameUIManager.planeHasStoppedSafely);
-		CollisionSystem747.PreventGameEnd();
-		Rig.Steps(30);
-		Assert.False(GameUIManager.planeHasStoppedSafely);
-		CollisionSystem747.ActivateGameEnd();
-		Rig.Steps(1);
-		Assert.True(GameUIManager.planeHasStoppedSafely);
+		TaxiThenStop(plane, CollisionSystem747.PreventGameEnd, CollisionSystem747.ActivateGameEnd);
 	}
 
 	[Fact]
@@ -225,17 +232,6 @@ public class CollisionTests
 		Rig.Steps(1);
 		Assert.False(front.GetComponent<Wheel>().screechAudio.isPlaying);
 		fc.isGrounded = true;
-		Rig.Steps(40);   // slow, then taxiing again
-		plane.rigidbody.velocity = Vector3.forward;   // 1 m/s is not slow
-		Rig.Steps(30);
-		plane.rigidbody.velocity = Vector3.zero;
-		Rig.Steps(60);
-		Assert.False(GameUIManager.planeHasStoppedSafely);
-		Wheel.PreventGameEnd();
-		Rig.Steps(20);
-		Assert.False(GameUIManager.planeHasStoppedSafely);
-		Wheel.ActivateGameEnd();
-		Rig.Steps(1);
-		Assert.True(GameUIManager.planeHasStoppedSafely);
+		TaxiThenStop(plane, Wheel.PreventGameEnd, Wheel.ActivateGameEnd);
 	}
 }
