@@ -48,7 +48,7 @@ public class AlignToStart : MonoBehaviour
 		// Runs once per Start. The reduced value is the speed at which acceleration stops.
 		initialSpeed /= 1.9f;
 		
-        screenRatio = (float)Screen.width / (float)Screen.height;
+        screenRatio = (float)Screen.width / Screen.height;
 
         //setarile pozitiilor manuale in functie de rezolutie
         centerMoveableX = Screen.width * 0.5f - (Screen.width * 0.08f * 0.5f);

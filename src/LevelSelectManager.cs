@@ -32,8 +32,8 @@ public class LevelSelectManager : MonoBehaviour
         
         // Screens narrower than 2048 pixels scale against a 1280-wide layout and wider ones
         // against 2560, so a 1920-wide screen gives 1.5 and a 2560-wide screen gives 1.0.
-        if(Screen.width < 2048) scale = new Vector3((float)Screen.width/1280.0f, (float)Screen.width/1280.0f, 1.0f);
-        else scale = new Vector3((float)Screen.width/2560.0f, (float)Screen.width/2560.0f, 1.0f);
+        if(Screen.width < 2048) scale = new Vector3(Screen.width/1280.0f, Screen.width/1280.0f, 1.0f);
+        else scale = new Vector3(Screen.width/2560.0f, Screen.width/2560.0f, 1.0f);
         
         //Add default ad button
         defaultAd = UIButton.create(setupToolkit, "defaultAd.png", "defaultAd.png", 0, 0);

@@ -35,22 +35,22 @@ public class MainMenuManager : MonoBehaviour
 			doOnceOnStartGUI = false;
 			statsStyle = new GUIStyle(GUI.skin.label);
 		 	statsStyle.alignment = TextAnchor.MiddleCenter;
-		 	statsStyle.fontSize = (int)(Screen.width /35);
+		 	statsStyle.fontSize = Screen.width /35;
 		 	statsStyle.normal.textColor = Color.white;
 			statsStyle.font = statsFont;
 			statsStyleBlack = new GUIStyle(GUI.skin.label);
 		 	statsStyleBlack.alignment = TextAnchor.MiddleCenter;
-		 	statsStyleBlack.fontSize = (int)(Screen.width /35);
+		 	statsStyleBlack.fontSize = Screen.width /35;
 		 	statsStyleBlack.normal.textColor = Color.black;
 			statsStyleBlack.font = statsFont;
 			numberStyle = new GUIStyle(GUI.skin.label);
 		 	numberStyle.alignment = TextAnchor.MiddleCenter;
-		 	numberStyle.fontSize = (int)(Screen.width /45);
+		 	numberStyle.fontSize = Screen.width /45;
 		 	numberStyle.normal.textColor = Color.white;
 			numberStyle.font = statsFont;
 			numberStyleBlack = new GUIStyle(GUI.skin.label);
 		 	numberStyleBlack.alignment = TextAnchor.MiddleCenter;
-		 	numberStyleBlack.fontSize = (int)(Screen.width /45);
+		 	numberStyleBlack.fontSize = Screen.width /45;
 		 	numberStyleBlack.normal.textColor = Color.black;
 			numberStyleBlack.font = statsFont;
 		}
@@ -95,16 +95,16 @@ public class MainMenuManager : MonoBehaviour
 	/// </summary>
 	void Start ()
 	{
-		screenRatio = (float)Screen.width/(float)Screen.height;
+		screenRatio = (float)Screen.width/Screen.height;
 		// Sprites scale with screen width against a 1280 base, or a 2560 base from 2048 up. For
 		// example, 1920 gives 1.5 and 2560 gives 1.0.
 		if(Screen.width < 2048)
 		{
-			scaleVector = new Vector3((float)Screen.width/1280f,(float)Screen.width/1280f,1f);
+			scaleVector = new Vector3(Screen.width/1280f,Screen.width/1280f,1f);
 		}
 		else
 		{
-			scaleVector = new Vector3((float)Screen.width/2560f,(float)Screen.width/2560f,1f);
+			scaleVector = new Vector3(Screen.width/2560f,Screen.width/2560f,1f);
 		}
 		
 		// Writes the stored control choice back with true as the default. Later
@@ -152,7 +152,7 @@ public class MainMenuManager : MonoBehaviour
 		moreGamesButton = UIButton.create(menuToolkit, "MoreGamesUp.png","MoreGamesUp.png",0,0);
 		moreGamesButton.scale = scaleVector;
 		moreGamesButton.highlightedTouchOffsets = new UIEdgeOffsets(10);
-		moreGamesButton.positionFromTopRight(0.78000003f, 0.04f);
+		moreGamesButton.positionFromTopRight(0.78f, 0.04f);
 		moreGamesButton.onTouchUpInside += onMoreAppsTouched;
 		moreGamesButton.disabled = true;
 

@@ -15,7 +15,7 @@ private float screenRatio;
 	transform.rotation=Quaternion.identity;
 	 
 	// For example, 1920x1080 gives a ratio of about 1.778.
-	screenRatio=(float)Screen.width/(float)Screen.height;	 
+	screenRatio=(float)Screen.width/Screen.height;	 
 	
 	 if((screenRatio-1.775)<=0.15f){
 		 // Insets are fractions of screen width. At 1920 px the top sits at 217 px with a size of

@@ -30,12 +30,12 @@ public class TouchJoystick : MonoBehaviour {
 	void Start () {
 		// Pixel drag is divided by these factors to give an axis value. On a 1280x720 screen, a
 		// 512 px horizontal drag gives roll 1 and a 480 px vertical drag gives pitch 1.
-		widthTouchFactor=(float)Screen.width/2.5f;
-		heightTouchFactor=(float)Screen.height/1.5f;
+		widthTouchFactor=Screen.width/2.5f;
+		heightTouchFactor=Screen.height/1.5f;
 	
 		
-		widthTiltFactor=(float)Screen.width/4f;
-		heightTiltFactor=(float)Screen.height/2f;
+		widthTiltFactor=Screen.width/4f;
+		heightTiltFactor=Screen.height/2f;
 	}	
 
 	void Update () {
