@@ -237,13 +237,13 @@ public class LevelSelectManager : MonoBehaviour
     {
         // All eight fades start together when they are created; only the menu fade is waited on,
         // and since every fade lasts 0.3 seconds they end at the same time.
-        var aniTitle = title.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-        var aniLvlTitle = levelTitle.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-        var aniLevel1 = level1.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-        var aniLevel2 = level2.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-        var aniLevel3 = level3.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-        var aniLevel4 = level4.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-        var aniLevel5 = level5.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+        title.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+        levelTitle.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+        level1.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+        level2.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+        level3.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+        level4.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+        level5.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
         var aniMenu = menuButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
         
         yield return (
@@ -254,13 +254,13 @@ public class LevelSelectManager : MonoBehaviour
     
     IEnumerator fadeInUI()
     {
-        var aniTitle = title.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-        var aniLvlTitle = levelTitle.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-        var aniLevel1 = level1.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-        var aniLevel2 = level2.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-        var aniLevel3 = level3.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-        var aniLevel4 = level4.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-        var aniLevel5 = level5.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+        title.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+        levelTitle.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+        level1.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+        level2.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+        level3.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+        level4.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+        level5.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
         var aniMenu = menuButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
         
         yield return (
@@ -327,7 +327,7 @@ public class LevelSelectManager : MonoBehaviour
 		// The choice is written before the scene load, because LoadScene reads LoadLevel when it
 		// starts.
 		PreviewLabs.PlayerPrefs.SetInt("LoadLevel", 2);
-        AsyncOperation canLoadLoadScene = Application.LoadLevelAsync("LoadScene");
+        Application.LoadLevelAsync("LoadScene");
     }
     
     void onLevel2Touched( UIButton sender )
@@ -340,7 +340,7 @@ public class LevelSelectManager : MonoBehaviour
         menuButton.disabled = true;
         audio.Play();
 		PreviewLabs.PlayerPrefs.SetInt("LoadLevel", 3);
-        AsyncOperation canLoadLoadScene = Application.LoadLevelAsync("LoadScene");
+        Application.LoadLevelAsync("LoadScene");
     }
     
     void onLevel3Touched( UIButton sender )
@@ -353,7 +353,7 @@ public class LevelSelectManager : MonoBehaviour
         menuButton.disabled = true;
         audio.Play();
 		PreviewLabs.PlayerPrefs.SetInt("LoadLevel", 4);
-        AsyncOperation canLoadLoadScene = Application.LoadLevelAsync("LoadScene");
+        Application.LoadLevelAsync("LoadScene");
     }
     
     void onLevel4Touched( UIButton sender )
@@ -366,7 +366,7 @@ public class LevelSelectManager : MonoBehaviour
         menuButton.disabled = true;
         audio.Play();
 		PreviewLabs.PlayerPrefs.SetInt("LoadLevel", 5);
-        AsyncOperation canLoadLoadScene = Application.LoadLevelAsync("LoadScene");
+        Application.LoadLevelAsync("LoadScene");
     }
     
     void onLevel5Touched( UIButton sender )
@@ -379,7 +379,7 @@ public class LevelSelectManager : MonoBehaviour
         menuButton.disabled = true;
         audio.Play();
 		PreviewLabs.PlayerPrefs.SetInt("LoadLevel", 6);
-        AsyncOperation canLoadLoadScene = Application.LoadLevelAsync("LoadScene");
+        Application.LoadLevelAsync("LoadScene");
     }
     
     void onRemoveAdsTouched( UIButton sender )

@@ -58,6 +58,6 @@ public class LoadScene : MonoBehaviour
         }
         
 		// Load the selected scene
-		AsyncOperation canLoadLoadScene = Application.LoadLevelAsync(levelToLoad);
+		Application.LoadLevelAsync(levelToLoad);
 	}
 }

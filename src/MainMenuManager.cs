@@ -940,7 +940,7 @@ public class MainMenuManager : MonoBehaviour
 		// one per button.
 		PreviewLabs.PlayerPrefs.SetInt("LoadLevel",2);
 
-		AsyncOperation async = Application.LoadLevelAsync ("LoadScene");
+		Application.LoadLevelAsync ("LoadScene");
 	}
 	
 	/// <summary>
@@ -974,7 +974,7 @@ public class MainMenuManager : MonoBehaviour
 		
 		PreviewLabs.PlayerPrefs.SetInt("LoadLevel",3);
 
-		AsyncOperation async = Application.LoadLevelAsync ("LoadScene");
+		Application.LoadLevelAsync ("LoadScene");
 	}
 	
 	/// <summary>
@@ -1007,7 +1007,7 @@ public class MainMenuManager : MonoBehaviour
 
 		PreviewLabs.PlayerPrefs.SetInt("LoadLevel",4);
 
-		AsyncOperation async = Application.LoadLevelAsync ("LoadScene");
+		Application.LoadLevelAsync ("LoadScene");
 	}
 	
 	/// <summary>
@@ -1040,7 +1040,7 @@ public class MainMenuManager : MonoBehaviour
 		
 		PreviewLabs.PlayerPrefs.SetInt("LoadLevel",5);
 
-		AsyncOperation async = Application.LoadLevelAsync ("LoadScene");
+		Application.LoadLevelAsync ("LoadScene");
 	}
 	
 	/// <summary>
@@ -1073,7 +1073,7 @@ public class MainMenuManager : MonoBehaviour
 		
 		PreviewLabs.PlayerPrefs.SetInt("LoadLevel",6);
 
-		AsyncOperation async = Application.LoadLevelAsync ("LoadScene");
+		Application.LoadLevelAsync ("LoadScene");
 	}
 
 	/// <summary>

@@ -255,17 +255,17 @@ public class SetupMenuManager : MonoBehaviour
 	
 	IEnumerator fadeOutUI() {
 		//Setup fade
-		UIAnimation aniTitle			= title.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-		UIAnimation aniControls			= controlsButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-		UIAnimation aniMusic			= musicButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-		UIAnimation aniSound			= soundButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-		UIAnimation aniCredits			= credits.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-		UIAnimation aniObrazo			= obrazoButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-		UIAnimation aniThanks			= thanks.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-		UIAnimation aniUnity				= unityButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-		UIAnimation aniPrime			= primeButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-		UIAnimation aniMatthew			= matthewButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
-		UIAnimation aniAds 				= adsButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+		title.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+		controlsButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+		musicButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+		soundButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+		credits.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+		obrazoButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+		thanks.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+		unityButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+		primeButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+		matthewButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
+		adsButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
 		UIAnimation aniMenu 			= menuButton.alphaFromTo(0.3f, 1, 0, Easing.Linear.easeOut);
 		
 		//Wait for End
@@ -279,17 +279,17 @@ public class SetupMenuManager : MonoBehaviour
 	
 	IEnumerator fadeInUI() {
 		//Setup fade
-		UIAnimation aniTitle			= title.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-		UIAnimation aniControls			= controlsButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-		UIAnimation aniMusic			= musicButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-		UIAnimation aniSound			= soundButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-		UIAnimation aniCredits			= credits.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-		UIAnimation aniObrazo			= obrazoButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-		UIAnimation aniThanks			= thanks.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-		UIAnimation aniUnity			= unityButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-		UIAnimation aniPrime			= primeButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-		UIAnimation aniMatthew			= matthewButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
-		UIAnimation aniAds 				= adsButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+		title.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+		controlsButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+		musicButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+		soundButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+		credits.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+		obrazoButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+		thanks.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+		unityButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+		primeButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+		matthewButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
+		adsButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
 		UIAnimation aniMenu 			= menuButton.alphaFromTo(0.3f, 0, 1, Easing.Linear.easeIn);
 
 		//Wait for End

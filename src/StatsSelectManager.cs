@@ -274,28 +274,28 @@ public class StatsSelectManager : MonoBehaviour
 		{				
 				// All fades run at the same time for 0.3 s. The coroutine waits only on the menu
 				// button's fade, which has the same length.
-				UIAnimation aniTitle = title.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
-				UIAnimation aniLvlTitle = levelTitle.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				title.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				levelTitle.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
 			
-				UIAnimation aniTotalLanding = totalLandingsTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
-				UIAnimation aniTotalLandingVal = totalLandingsValueTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				totalLandingsTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				totalLandingsValueTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
 				
-				UIAnimation aniTotalCrash = totalCrashesTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
-				UIAnimation aniTotalCrashVal = totalCrashesValueTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				totalCrashesTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				totalCrashesValueTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
 			
-				UIAnimation aniSaved = savedSoulsTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
-				UIAnimation aniSavedVal = savedSoulsValueTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				savedSoulsTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				savedSoulsValueTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
 			
-				UIAnimation aniLost = lostSoulsTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
-				UIAnimation aniLostVal = lostSoulsValueTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				lostSoulsTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				lostSoulsValueTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
 			
-				UIAnimation aniSettle = settlementTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
-				UIAnimation aniSettleVal = settlementValueTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				settlementTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				settlementValueTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
 			
-				UIAnimation aniTalk = talkshowTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
-				UIAnimation aniTalkVal = talkshowValueTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);	
+				talkshowTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				talkshowValueTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);	
 			
-				UIAnimation aniAds = adsButton.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);	
+				adsButton.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);	
 				UIAnimation aniMenu = menuButton.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);	
 				
 				yield return aniMenu.chain();
@@ -303,28 +303,28 @@ public class StatsSelectManager : MonoBehaviour
 		
 		IEnumerator fadeInUI()
 		{	
-				UIAnimation aniTitle = title.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
-				UIAnimation aniLvlTitle = levelTitle.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				title.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				levelTitle.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
 			
-				UIAnimation aniTotalLanding = totalLandingsTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
-				UIAnimation aniTotalLandingVal = totalLandingsValueTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				totalLandingsTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				totalLandingsValueTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
 				
-				UIAnimation aniTotalCrash = totalCrashesTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
-				UIAnimation aniTotalCrashVal = totalCrashesValueTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				totalCrashesTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				totalCrashesValueTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
 			
-				UIAnimation aniSaved = savedSoulsTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
-				UIAnimation aniSavedVal = savedSoulsValueTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				savedSoulsTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				savedSoulsValueTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
 			
-				UIAnimation aniLost = lostSoulsTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
-				UIAnimation aniLostVal = lostSoulsValueTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				lostSoulsTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				lostSoulsValueTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
 			
-				UIAnimation aniSettle = settlementTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
-				UIAnimation aniSettleVal = settlementValueTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				settlementTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				settlementValueTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
 			
-				UIAnimation aniTalk = talkshowTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
-				UIAnimation aniTalkVal = talkshowValueTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);	
+				talkshowTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				talkshowValueTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);	
 			
-				UIAnimation aniAds = adsButton.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);	
+				adsButton.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);	
 				UIAnimation aniMenu = menuButton.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
 				
 				yield return aniMenu.chain();
