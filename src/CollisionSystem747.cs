@@ -113,14 +113,14 @@ public class CollisionSystem747 : MonoBehaviour {
 					// collision.
 					return;
 				} else if (impulseVel >= 4f && impulseVel < 20f && !deathEffectPassed) {
-					GameObject hitGO1 = CFX_SpawnSystem.GetNextObject(mediumHitEffect, true);
-					hitGO1.transform.position = contact.point;
+					GameObject medium = CFX_SpawnSystem.GetNextObject(mediumHitEffect, true);
+					medium.transform.position = contact.point;
 					collisionAudio.PlayOneShot(mediumHitSound);
 					medHits = medHits + 500f;
 					return;
 				} else if (impulseVel > 0.5f && impulseVel < 4f && !deathEffectPassed) {
-					GameObject hitGO2 = CFX_SpawnSystem.GetNextObject(softHitEffect, true);
-					hitGO2.transform.position = contact.point;
+					GameObject soft = CFX_SpawnSystem.GetNextObject(softHitEffect, true);
+					soft.transform.position = contact.point;
 					collisionAudio.PlayOneShot(softHitSound);
 					softHits = softHits + 100f;
 					return;
@@ -197,8 +197,8 @@ public class CollisionSystem747 : MonoBehaviour {
 
 	IEnumerator Death () {
 		collisionAudio.PlayOneShot(hardHitSound, 0.4f);
-		GameObject hitGO1 = CFX_SpawnSystem.GetNextObject(hardHitEffect, true);
-		hitGO1.transform.position = this.transform.position;
+		GameObject effect = CFX_SpawnSystem.GetNextObject(hardHitEffect, true);
+		effect.transform.position = this.transform.position;
 		
 		// The model stays visible for 0.2 s so the hit effect and the explosion overlap it before
 		// it disappears.

@@ -5,22 +5,22 @@ using UnityEngine;
 /// flag is written.
 /// </summary>
 public class EndGame : MonoBehaviour {
-	private float spamTimer = 0f;
-	private float spamTimer2 = 0f;
+	private float enterTimer = 0f;
+	private float stayTimer = 0f;
 
 	void OnTriggerEnter (Collider other) {
-		if (!GameUIManager.IsGameOnHold () && spamTimer < Time.time) {
+		if (!GameUIManager.IsGameOnHold () && enterTimer < Time.time) {
 			GameUIManager.airplaneEnteredGameOverZone = true;
-			spamTimer = Time.time + 0.1f;
+			enterTimer = Time.time + 0.1f;
 		}
 	}
 
 	void OnTriggerStay (Collider other) {
-		if (!GameUIManager.IsGameOnHold () && spamTimer2 < Time.time) {
+		if (!GameUIManager.IsGameOnHold () && stayTimer < Time.time) {
 			if (!GameUIManager.airplaneEnteredGameOverZone) {
 				GameUIManager.airplaneEnteredGameOverZone = true;
 			}
-			spamTimer2 = Time.time + 0.1f;
+			stayTimer = Time.time + 0.1f;
 		}
 	}
 
@@ -31,7 +31,7 @@ public class EndGame : MonoBehaviour {
 	void OnTriggerExit (Collider other) {
 		if (!GameUIManager.IsGameOnHold ()) {
 			GameUIManager.airplaneEnteredGameOverZone = false;
-			spamTimer = Time.time + 0.1f;
+			enterTimer = Time.time + 0.1f;
 		}
 	}
 }

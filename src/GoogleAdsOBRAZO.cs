@@ -11,7 +11,7 @@ public class GoogleAdsOBRAZO : MonoBehaviour {
 	private const string ANDROID_BANNERS_AD_UNIT_ID = "YOUR_ANDROID_BANNERS_AD_UNIT_ID";
 	private const string IOS_INTERSTITIAL_AD_UNIT_ID = "YOUR_IOS_INTERSTITIAL_AD_UNIT_ID";
 	private const string IOS_BANNERS_AD_UNIT_ID = "YOUR_IOS_BANNERS_AD_UNIT_ID";
-	GoogleMobileAdBanner banner1;
+	GoogleMobileAdBanner banner;
 	bool IsInterstisialsAdReady;
 
 	void Start ()
@@ -28,7 +28,7 @@ public class GoogleAdsOBRAZO : MonoBehaviour {
 				// load's events reach the handlers.
 				GoogleMobileAd.controller.addEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
 				GoogleMobileAd.controller.addEventListener("on_interstitial_ad_opened", OnInterstisialsOpen);
-						banner1 = GoogleMobileAd.CreateAdBanner (TextAnchor.UpperCenter, GADBannerSize.SMART_BANNER);
+						banner = GoogleMobileAd.CreateAdBanner (TextAnchor.UpperCenter, GADBannerSize.SMART_BANNER);
 				GA.API.Design.NewEvent("Admob:Load Inters");
 				GoogleMobileAd.LoadInterstitialAd ();
 
@@ -38,17 +38,17 @@ public class GoogleAdsOBRAZO : MonoBehaviour {
 		
 		// The IsOnScreen checks make repeated Hide and Show calls do nothing, and the banner event
 		// is logged only when the banner actually appears.
-		if (banner1.IsOnScreen) {
-						banner1.Hide ();
+		if (banner.IsOnScreen) {
+						banner.Hide ();
 				
 		}
 	}
 
 	public void ShowAd()
 	{
-		if (!banner1.IsOnScreen) {
+		if (!banner.IsOnScreen) {
 			GA.API.Design.NewEvent("Admob:Smartbanner");
-			banner1.Show ();
+			banner.Show ();
 		}
 	}
 	/// <summary>

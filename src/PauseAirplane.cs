@@ -3,27 +3,27 @@ using UnityEngine;
 public class PauseAirplane : MonoBehaviour
 {
 	private Vector3 saveVelocity		= Vector3.zero;
-	private bool    doOnce1				= false;
+	private bool    restorePending		= false;
 	/// <summary>
 	/// The two flags alternate so each branch's setup runs once per hold or release.
 	/// </summary>
-	private bool    doOnce2				= true;
+	private bool    savePending			= true;
 	
 	private void FixedUpdate () {
 		if ( !GameUIManager.IsGameOnHold() ) {
-			if(doOnce1) {
+			if(restorePending) {
 				this.rigidbody.velocity		= saveVelocity;
 				this.rigidbody.useGravity	= true;
-				doOnce1						= false;
-				doOnce2						= true;
+				restorePending				= false;
+				savePending					= true;
 			}
 		}
 		else {
-			if(doOnce2) {
+			if(savePending) {
 				saveVelocity				= this.rigidbody.velocity;
 				this.rigidbody.useGravity	= false;
-				doOnce1						= true;
-				doOnce2						= false;
+				restorePending				= true;
+				savePending					= false;
 			}
 			
 			// Zeroed on every physics step of the hold, so forces cannot creep the plane along.

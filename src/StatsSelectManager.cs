@@ -19,7 +19,7 @@ public class StatsSelectManager : MonoBehaviour
 		// GameObjects
 		private UIButton defaultAd;
 		private UIButton title;
-		private UIButton levelTitle;
+		private UIButton statsTitle;
 		private UIButton menuButton;
 		private UIButton adsButton;
 		
@@ -80,10 +80,10 @@ public class StatsSelectManager : MonoBehaviour
 				title.positionFromTopLeft(0.145f, 0.085f);
 				title.disabled = true;
 			
-				levelTitle = UIButton.create(setupToolkit, "pilotStats.png", "pilotStats.png", 0, 0);
-				levelTitle.scale = _scale;
-				levelTitle.positionFromTopRight(0.18f, 0.06f);
-				levelTitle.disabled = true;
+				statsTitle = UIButton.create(setupToolkit, "pilotStats.png", "pilotStats.png", 0, 0);
+				statsTitle.scale = _scale;
+				statsTitle.positionFromTopRight(0.18f, 0.06f);
+				statsTitle.disabled = true;
 			
 				UIText _uiText = new UIText(fontToolkit, "roboto", "roboto.png");				
 			
@@ -275,7 +275,7 @@ public class StatsSelectManager : MonoBehaviour
 				// All fades run at the same time for 0.3 s. The coroutine waits only on the menu
 				// button's fade, which has the same length.
 				title.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
-				levelTitle.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
+				statsTitle.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
 			
 				totalLandingsTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
 				totalLandingsValueTxt.alphaFromTo(0.3f, 1f, 0f, Easing.Linear.easeOut);
@@ -304,7 +304,7 @@ public class StatsSelectManager : MonoBehaviour
 		IEnumerator fadeInUI()
 		{	
 				title.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
-				levelTitle.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
+				statsTitle.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
 			
 				totalLandingsTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);
 				totalLandingsValueTxt.alphaFromTo(0.3f, 0f, 1f, Easing.Linear.easeIn);

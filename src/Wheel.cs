@@ -12,7 +12,7 @@ public bool parentWheel;
 public AudioSource screechAudio;
 private float velMag;
 private float wheelLinSpeed;
-private bool tiredHaveScreeched=false;
+private bool tiresHaveScreeched=false;
 private int stoppedCheckCount=0;
 
 	// Use this for initialization
@@ -35,9 +35,9 @@ private int stoppedCheckCount=0;
 			if (Wheel.allowGameToEnd && parentWheel) {
 					if (wC.isGrounded) {
 				
-							if (!tiredHaveScreeched) {
+							if (!tiresHaveScreeched) {
 									screechAudio.Play ();
-									tiredHaveScreeched = true;
+									tiresHaveScreeched = true;
 									StartCoroutine (StopScreech ());
 							}
 				

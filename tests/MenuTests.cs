@@ -336,7 +336,7 @@ public class MenuTests
 
 		GoogleAdsOBRAZO ads = Object.FindObjectOfType<GoogleAdsOBRAZO>();
 		GoogleMobileAdBanner banner = (GoogleMobileAdBanner)typeof(GoogleAdsOBRAZO)
-			.GetField("banner1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ads);
+			.GetField("banner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ads);
 		int events = GA.API.Design.events.Count;
 		ads.ShowAd();
 		ads.ShowAd();
